@@ -1,6 +1,5 @@
 using DG.Tweening;
 using LitJson;
-using welvabex_ADSamples;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -89,16 +88,16 @@ namespace nortebex
 
                     int index = i;
                     /*广告打开回调*/
-                    welvabex_ADSamples.welvabex.OpenAdResultCallback openAdResultCallback = delegate (bool isSucces)
+                    welvabex.OpenAdResultCallback openAdResultCallback = delegate (bool isSucces)
                     {
                         if (!isSucces)
                         {
-                            welvabex_ADSamples.welvabex.LyGames.showToast("暂无视频广告，请稍后再试");
+                            welvabex.LyGames.showToast("暂无视频广告，请稍后再试");
                         }
                     };
 
                     /*广告关闭回调*/
-                    welvabex_ADSamples.welvabex.OnAdClosedCallback onAdClosedCallback = delegate (bool isReward)
+                    welvabex.OnAdClosedCallback onAdClosedCallback = delegate (bool isReward)
                     {
                         if (isReward)
                         {
@@ -112,7 +111,7 @@ namespace nortebex
 
                         }             
                     };
-                    welvabex_ADSamples.welvabex.LyAds.openAd(Singleton<welvabex_ADSamples.Const>.Instance.AdList[2], openAdResultCallback, onAdClosedCallback);
+                    welvabex.LyAds.openAd(Singleton<Const>.Instance.AdList[2], openAdResultCallback, onAdClosedCallback);
 
                 }
             }

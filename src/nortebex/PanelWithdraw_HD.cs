@@ -139,7 +139,7 @@ namespace nortebex
         {
             if (currentIndex < 0)
             {
-                welvabex_ADSamples.welvabex.LyGames.showToast("选择提现金额");
+                welvabex.LyGames.showToast("选择提现金额");
                 Debug.Log("选择提现金额");
             }
             else
@@ -150,7 +150,7 @@ namespace nortebex
                 }
                 else
                 {
-                    welvabex_ADSamples.welvabex.LyGames.showToast("未达到提现标准");
+                    welvabex.LyGames.showToast("未达到提现标准");
                     Debug.Log("未达到提现标准");
                 }
             }
@@ -163,9 +163,9 @@ namespace nortebex
         * 4.用微信Openid请求提现**/
         private void __LoginWeChat()
         {
-            if (welvabex_ADSamples.welvabex.LyAccount.isSupportLogin("wx") == true)
+            if (welvabex.LyAccount.isSupportLogin("wx") == true)
             {
-                welvabex_ADSamples.welvabex.OnLoginSuccessListener successListener = delegate (welvabex_ADSamples.welvabex.LoginInfo data)
+                welvabex.OnLoginSuccessListener successListener = delegate (welvabex.LoginInfo data)
                 {
                     int.TryParse(data.openId, out m_intMyOpenId);
 
@@ -173,17 +173,17 @@ namespace nortebex
 
                 };
 
-                welvabex_ADSamples.welvabex.OnLoginFailListener failListener = delegate (string data)
+                welvabex.OnLoginFailListener failListener = delegate (string data)
                 {
-                    welvabex_ADSamples.welvabex.LyGames.showToast("登录微信失败");
+                    welvabex.LyGames.showToast("登录微信失败");
                     Debug.Log("登录微信失败:" + data);
                 };
 
-                welvabex_ADSamples.welvabex.LyAccount.login("wx", successListener, failListener);
+                welvabex.LyAccount.login("wx", successListener, failListener);
             }
             else
             {
-                welvabex_ADSamples.welvabex.LyGames.showToast("本机不支持登录微信");
+                welvabex.LyGames.showToast("本机不支持登录微信");
             }
         }
 
@@ -199,7 +199,7 @@ namespace nortebex
                         Debug.Log("服务器登录返回：" + info.code + "  id: " + info.data.user_id + "  Msg:" + info.msg);
                         if (info.data.total_amount >= 190)
                         {
-                            welvabex_ADSamples.welvabex.LyGames.showToast("提现超过总额");
+                            welvabex.LyGames.showToast("提现超过总额");
                         }
                         if (info.code == 0)
                         {
@@ -208,13 +208,13 @@ namespace nortebex
                         }
                         else
                         {
-                            welvabex_ADSamples.welvabex.LyGames.showToast("错误码" + info.code);
+                            welvabex.LyGames.showToast("错误码" + info.code);
                         }
 
                     }
                     else
                     {
-                        welvabex_ADSamples.welvabex.LyGames.showToast("登录返回无数据");
+                        welvabex.LyGames.showToast("登录返回无数据");
                     }
                 }
             ));
@@ -233,7 +233,7 @@ namespace nortebex
 
                 if (async.code == 0)
                 {
-                    welvabex_ADSamples.welvabex.LyGames.showToast("提现成功");
+                    welvabex.LyGames.showToast("提现成功");
                     hD_JsonData.isWithdraw3 = true;
                     hD_JsonData.moneyQuan -= 3000;
                     Singleton<HD_DataManager>.Instance.SaveByJson();
@@ -241,7 +241,7 @@ namespace nortebex
                 }
                 else
                 {
-                    welvabex_ADSamples.welvabex.LyGames.showToast("提现失败");
+                    welvabex.LyGames.showToast("提现失败");
                 }
 
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using welvabex_ADSamples;
 using PathologicalGames;
 using System;
 using UnityEngine;

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// 资源加载
+/// </summary>
+public class ResManager
+{
+    /// <summary>
+    /// 刮卡奖品图片 0-4
+    /// </summary>
+    public Sprite LoadJiangPinSprits(int index)
+    {
+        return Resources.Load<Sprite>("JiangPin/" + index);
+    }
+}

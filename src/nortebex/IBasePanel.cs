@@ -1,0 +1,9 @@
+namespace nortebex
+{
+    /// <summary>
+    /// 界面接口
+    /// </summary>
+    public interface IBasePanel
+    {
+    }
+}
