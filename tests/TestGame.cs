@@ -33,4 +33,63 @@ public static class TestGame
         Log = new StringWriter();
         Console.SetOut(Log);
     }
+
+    /// <summary>A new game with this save, started through the host.</summary>
+    public static void Start(Action<HD_JsonData> save = null)
+    {
+        New();
+        if (save != null)
+        {
+            HD_JsonData data = new HD_JsonData { dayLoadDate = Singleton<HD_DataManager>.Instance.GegTaday(), isNewPlayerHD = false };
+            save(data);
+            Singleton<HD_DataManager>.Instance.data = data;
+            Singleton<HD_DataManager>.Instance.SaveByJson();
+        }
+        GameHost.Start();
+    }
+
+    /// <summary>Restarts the game on the same save folder.</summary>
+    public static void Restart()
+    {
+        string folder = Application.persistentDataPath;
+        New();
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", folder);
+        GameHost.Start();
+    }
+
+    public static void Click(string name)
+    {
+        Assert.NotNull(GameHost.FindButton(name));
+        GameHost.Command("click " + name);
+    }
+
+    public static void Wait(float seconds)
+    {
+        EngineLoop.Run(seconds);
+    }
+
+    /// <summary>The object at that path, from the name of its root.</summary>
+    public static Transform Find(string path)
+    {
+        string[] parts = path.Split('/', 2);
+        foreach (GameObject root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
+        {
+            if (root.name == parts[0])
+            {
+                return parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+            }
+        }
+        return null;
+    }
+
+    public static string Text(string path)
+    {
+        return Find(path).GetComponent<Text>().text;
+    }
+
+    public static bool Active(string path)
+    {
+        Transform found = Find(path);
+        return found != null && found.gameObject.activeInHierarchy;
+    }
 }
