@@ -22,8 +22,7 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.deltaTime = FrameTime * Time.timeScale;
-            Time.time += Time.deltaTime;
-            Time.realtimeSinceStartup += FrameTime;
+            Time.s_time += Time.deltaTime;
             List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
             foreach (GameObject root in GameObject.s_roots.ToArray())
             {
@@ -56,7 +55,7 @@ namespace UnityEngine
                 root.__Destroy();
             }
             Time.frameCount = 0;
-            Time.time = Time.realtimeSinceStartup = 0;
+            Time.s_time = 0;
             Time.timeScale = 1;
             Input.__EndFrame();
             hasQuit = false;
@@ -84,10 +83,12 @@ namespace UnityEngine
 
     public static class Time
     {
+        internal static double s_time;
+
         public static int frameCount { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
-        public static float realtimeSinceStartup { get; internal set; }
+        public static float time => (float)s_time;
+        public static float realtimeSinceStartup => frameCount * EngineLoop.FrameTime;
         public static float timeScale { get; set; } = 1;
     }
 
