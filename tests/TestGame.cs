@@ -34,13 +34,14 @@ public static class TestGame
         Console.SetOut(Log);
     }
 
-    /// <summary>A new game with this save, started through the host.</summary>
+    /// <summary>A new game started through the host, on a save of today's fresh counters changed by save.</summary>
     public static void Start(Action<HD_JsonData> save = null)
     {
         New();
         if (save != null)
         {
-            HD_JsonData data = new HD_JsonData { dayLoadDate = Singleton<HD_DataManager>.Instance.GegTaday(), isNewPlayerHD = false };
+            HD_JsonData data = new HD_JsonData { dayLoadDate = Singleton<HD_DataManager>.Instance.GegTaday(), isNewPlayerHD = false,
+                freeHD = 3, caiShenCount = 50, ZhuanPanCount = 50, GuaKaCount = 50 };
             save(data);
             Singleton<HD_DataManager>.Instance.data = data;
             Singleton<HD_DataManager>.Instance.SaveByJson();
