@@ -158,7 +158,7 @@ public static class GameHost
         Text text = tran.GetComponent<Text>();
         if (button != null || text != null || (depth <= 1 && lines.Count > start))
         {
-            string name = button != null ? "[" + tran.gameObject.name + "]" : tran.gameObject.name;
+            string name = button == null ? tran.gameObject.name : "[" + tran.gameObject.name + "]" + (button.interactable ? "" : " (disabled)");
             lines.Insert(start, new string(' ', Math.Min(depth, 2) * 2) + name + (text != null ? " \"" + text.text + "\"" : ""));
         }
     }
