@@ -190,7 +190,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random s_random = new System.Random();
+        private static readonly System.Random s_random = new System.Random();
 
         /// <summary>An int from min up to, not including, max.</summary>
         public static int Range(int min, int max)
@@ -202,11 +202,6 @@ namespace UnityEngine
         public static float Range(float min, float max)
         {
             return min + (float)s_random.NextDouble() * (max - min);
-        }
-
-        public static void InitState(int seed)
-        {
-            s_random = new System.Random(seed);
         }
     }
 

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        public virtual string name { get; set; }
         internal bool m_destroyed;
 
         public static void Destroy(Object obj)
@@ -190,6 +190,12 @@ namespace UnityEngine
         public GameObject gameObject => m_gameObject;
 
         public Transform transform => m_gameObject.transform;
+
+        public override string name
+        {
+            get { return m_gameObject.name; }
+            set { m_gameObject.name = value; }
+        }
 
         public T GetComponent<T>()
         {
