@@ -20,7 +20,7 @@ public static class TestGame
     public static void New()
     {
         EngineLoop.Reset();
-        foreach (Type type in new[] { typeof(UIManager), typeof(MainManager), typeof(ToolsManager), typeof(Singleton<Const>),
+        foreach (Type type in new[] { typeof(Singleton<UIManager>), typeof(Singleton<MainManager>), typeof(Singleton<ToolsManager>), typeof(Singleton<Const>),
             typeof(Singleton<HD_DataManager>), typeof(Singleton<DataManager>), typeof(Singleton<ResManager>) })
         {
             type.GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);

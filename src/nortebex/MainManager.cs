@@ -7,21 +7,8 @@ namespace nortebex
     /// <summary>
     /// 主管理：每帧更新的注册与鼠标抬起
     /// </summary>
-    public class MainManager
+    public class MainManager : Singleton<MainManager>
     {
-        private static MainManager m_instance;
-        public static MainManager Instance
-        {
-            get
-            {
-                if (m_instance == null)
-                {
-                    m_instance = new MainManager();
-                }
-                return m_instance;
-            }
-        }
-
         private List<Action> m_updates = new List<Action>();
 
         public void RegisterUpdate(Action update)

@@ -7,21 +7,8 @@ namespace nortebex
     /// <summary>
     /// 工具：音效、背景音乐与延时调用
     /// </summary>
-    public class ToolsManager
+    public class ToolsManager : Singleton<ToolsManager>
     {
-        private static ToolsManager m_instance;
-        public static ToolsManager Instance
-        {
-            get
-            {
-                if (m_instance == null)
-                {
-                    m_instance = new ToolsManager();
-                }
-                return m_instance;
-            }
-        }
-
         private AudioSource m_bgAudio;//背景音乐
         private AudioSource m_audio;//音效
         private bool m_isAudio;//音效开关

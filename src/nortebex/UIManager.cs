@@ -7,21 +7,8 @@ namespace nortebex
     /// <summary>
     /// 界面管理：打开、获取、关闭界面
     /// </summary>
-    public class UIManager
+    public class UIManager : Singleton<UIManager>
     {
-        private static UIManager m_instance;
-        public static UIManager Instance
-        {
-            get
-            {
-                if (m_instance == null)
-                {
-                    m_instance = new UIManager();
-                }
-                return m_instance;
-            }
-        }
-
         private Dictionary<Type, BasePanel> m_panels = new Dictionary<Type, BasePanel>();//已打开的界面
         private Dictionary<panelLevel, Transform> m_levels = new Dictionary<panelLevel, Transform>();//层级节点
 

@@ -191,11 +191,12 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>Here every operation finishes before it is handed back.</summary>
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; internal set; } = true;
+        public bool isDone => true;
 
-        public float progress => isDone ? 1f : 0f;
+        public float progress => 1f;
 
         public bool allowSceneActivation;
     }

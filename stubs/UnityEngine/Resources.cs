@@ -40,7 +40,7 @@ namespace UnityEngine
         /// <summary>The prefab: not in the scene, it holds the view for Instantiate.</summary>
         internal static GameObject Load(string[] lines)
         {
-            GameObject prefab = new GameObject(lines[0].Trim());
+            GameObject prefab = new GameObject(lines[0].Split(':')[0].Trim());
             GameObject.s_roots.Remove(prefab);
             prefab.m_view = lines;
             return prefab;
@@ -127,7 +127,7 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>No sound device here: it keeps what it was told to play.</summary>
+    /// <summary>No sound device here: it keeps its clip and switches.</summary>
     public class AudioSource : MonoBehaviour
     {
         public AudioClip clip;

@@ -47,7 +47,7 @@ namespace welvabex
             s_agreed = agreed;
         }
 
-        /// <summary>The id the SDK reads from its settings; this stand-in has one setting.</summary>
+        /// <summary>The project's id, which the SDK reads from its settings; this stand-in's is 1.</summary>
         public static string getPrjectId()
         {
             return "1";
