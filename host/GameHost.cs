@@ -1,6 +1,7 @@
 // The start: a console program doing the engine's part on this machine. It builds the loader scene
 // and, when the game loads it, GameScene, as the two Unity scenes would hold them; runs frames; and
-// passes typed commands on: click NAME, wait SECONDS, back, quit. After each it prints the active UI.
+// passes typed commands on: click NAME, open PANEL, wait SECONDS, back, quit. After each it prints the
+// active UI.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -60,6 +61,16 @@ public static class GameHost
                 button.onClick.Invoke();
                 EngineLoop.Frame();
                 break;
+            case "open":
+                Type panel = words.Length > 1 ? typeof(BasePanel).Assembly.GetType("nortebex." + words[1]) : null;
+                if (panel == null || !panel.IsSubclassOf(typeof(BasePanel)))
+                {
+                    Console.WriteLine("no panel of that name");
+                    return true;
+                }
+                typeof(UIManager).GetMethod("ShowPanel").MakeGenericMethod(panel).Invoke(UIManager.Instance, new object[] { panelLevel.Normal });
+                EngineLoop.Frame();
+                break;
             case "wait":
                 EngineLoop.Run(float.Parse(words.Length > 1 ? words[1] : "1", CultureInfo.InvariantCulture));
                 break;
@@ -71,7 +82,7 @@ public static class GameHost
                 EngineLoop.hasQuit = true;
                 return false;
             default:
-                Console.WriteLine("commands: click NAME, wait SECONDS, back, quit");
+                Console.WriteLine("commands: click NAME, open PANEL, wait SECONDS, back, quit");
                 return true;
         }
         return !EngineLoop.hasQuit;
@@ -92,7 +103,7 @@ public static class GameHost
         return null;
     }
 
-    /// <summary>The active UI: each panel, and each Button ([name]) and Text ("text") in it.</summary>
+    /// <summary>The active UI: each open panel, and each Button ([name]) and Text ("text") in it.</summary>
     public static string Describe()
     {
         List<string> lines = new List<string>();
@@ -156,7 +167,8 @@ public static class GameHost
         }
         Button button = tran.GetComponent<Button>();
         Text text = tran.GetComponent<Text>();
-        if (button != null || text != null || (depth <= 1 && lines.Count > start))
+        bool panel = depth == 1 && Enum.IsDefined(typeof(panelLevel), tran.parent.gameObject.name);
+        if (button != null || text != null || panel || (depth <= 1 && lines.Count > start))
         {
             string name = button == null ? tran.gameObject.name : "[" + tran.gameObject.name + "]" + (button.interactable ? "" : " (disabled)");
             lines.Insert(start, new string(' ', Math.Min(depth, 2) * 2) + name + (text != null ? " \"" + text.text + "\"" : ""));

@@ -33,6 +33,7 @@ public class EffectTests
         }
         TestGame.Wait(0.8f);
         Assert.False(effect.activeSelf);
+        Assert.Same(TestGame.Find("UIPool"), effect.transform.parent);
 
         Assert.Same(effect.transform, PoolManager.Pools["UIPool"].Spawn("HD_Fly"));
         fly.Fly(From, To);
@@ -53,6 +54,7 @@ public class EffectTests
         __At(Vector3.zero, icon.transform.localScale);
         TestGame.Wait(1.3f);
         Assert.False(icon.activeSelf);
+        Assert.Same(TestGame.Find("UIPool"), icon.transform.parent);
     }
 
     [Fact]

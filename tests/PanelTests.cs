@@ -12,7 +12,7 @@ public class PanelTests
     public void SignInByAdMarksTheNextDayOncePerDay()
     {
         TestGame.Start(data => { data.signCount = 2; data.lastSignDate = Yesterday; });
-        UIManager.Instance.ShowPanel<PanelSign_HD>();
+        GameHost.Command("open PanelSign_HD");
         Assert.True(TestGame.Active("Normal/PanelSign_HD/Panel/grids/day2/imgYiQian"));
         Assert.False(TestGame.Active("Normal/PanelSign_HD/Panel/grids/day3/imgYiQian"));
         TestGame.Click("btnSign");
@@ -26,7 +26,7 @@ public class PanelTests
         Assert.Contains("LyAnalytics.eventNum qd_second", TestGame.Log.ToString());
 
         TestGame.Click("btnClose");
-        UIManager.Instance.ShowPanel<PanelSign_HD>();
+        GameHost.Command("open PanelSign_HD");
         Assert.False(TestGame.Active("Normal/PanelSign_HD/Panel/btnSign"));
     }
 
@@ -34,7 +34,7 @@ public class PanelTests
     public void AfterSevenSignsTheNextDayStartsANewWeek()
     {
         TestGame.Start(data => { data.signCount = 7; data.lastSignDate = Yesterday; });
-        UIManager.Instance.ShowPanel<PanelSign_HD>();
+        GameHost.Command("open PanelSign_HD");
         Assert.False(TestGame.Active("Normal/PanelSign_HD/Panel/grids/day1/imgYiQian"));
         Assert.Equal(0, new HD_DataManager().data.signCount);
         LyAds.SetAdReady(false);
@@ -56,7 +56,7 @@ public class PanelTests
             data.taskType[3] = 2;
             data.taskSld[4] = 5;
         });
-        UIManager.Instance.ShowPanel<PanelTask_HD>();
+        GameHost.Command("open PanelTask_HD");
         const string content = "Normal/PanelTask_HD/Bg/ScrollView/Viewport/Content";
         Transform rows = TestGame.Find(content);
         Assert.Equal("累计在线5分钟", TestGame.Text(content + "/task0/txtInfo"));
@@ -84,7 +84,7 @@ public class PanelTests
     public void ClosingTasksChecksTheSchedule()
     {
         TestGame.Start(data => { });
-        UIManager.Instance.ShowPanel<PanelTask_HD>();
+        GameHost.Command("open PanelTask_HD");
         TestGame.Data.taskSld[6] = 5;
         TestGame.Click("btnClose");
         Assert.Equal(1, TestGame.Data.taskType[6]);
@@ -140,7 +140,7 @@ public class PanelTests
         Assert.False(music.mute);
         Assert.True(music.isPlaying);
 
-        UIManager.Instance.ShowPanel<PanelSetting>();
+        GameHost.Command("open PanelSetting");
         Assert.Equal(0, Time.timeScale);
         Assert.Contains("LyAds.openAd banner", TestGame.Log.ToString());
         Assert.True(TestGame.Active("Normal/PanelSetting/bg/btnYinYueBg/imgOn"));
@@ -163,7 +163,7 @@ public class PanelTests
     public void PanelTextOpensAndCloses()
     {
         TestGame.Start(data => { });
-        UIManager.Instance.ShowPanel<PanelText>();
+        GameHost.Command("open PanelText");
         Assert.True(TestGame.Active("Normal/PanelText"));
         UIManager.Instance.HidePanel<PanelText>();
         Assert.Null(TestGame.Find("Normal/PanelText"));

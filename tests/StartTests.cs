@@ -102,7 +102,7 @@ public class StartTests
         Assert.Matches("GameRank.setDefaultUserInfo 1 游客\\d{4}\\b", TestGame.Log.ToString());
 
         // 设置界面暂停游戏时间，在线时间按真实时间计
-        UIManager.Instance.ShowPanel<PanelSetting>();
+        GameHost.Command("open PanelSetting");
         TestGame.Wait(60);
         Assert.Equal(1, TestGame.Data.taskSld[0]);
         TestGame.Wait(240);

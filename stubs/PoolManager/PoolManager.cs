@@ -1,6 +1,6 @@
 // Stand-in for PoolManager (PathologicalGames): a SpawnPool registers under its object's name; Spawn
 // reuses a despawned instance of that prefab or instantiates it from Resources, and Despawn
-// deactivates the instance and keeps it for the next Spawn.
+// deactivates the instance, puts it back under the pool and keeps it for the next Spawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -40,6 +40,7 @@ namespace PathologicalGames
         public void Despawn(Transform instance)
         {
             instance.gameObject.SetActive(false);
+            instance.SetParent(transform);
             m_despawned.Add(instance);
         }
     }

@@ -34,11 +34,6 @@ namespace UnityEngine
             return routine == null ? null : __Start(routine, methodName);
         }
 
-        public Coroutine StartCoroutine(IEnumerator routine)
-        {
-            return __Start(routine, null);
-        }
-
         public void StopCoroutine(string methodName)
         {
             m_routines.RemoveAll(routine => routine.m_name == methodName);

@@ -14,11 +14,6 @@ namespace UnityEngine
             this.x = x;
             this.y = y;
         }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ")";
-        }
     }
 
     public struct Vector3

@@ -1,6 +1,6 @@
 // Stand-in for the welvabex SDK (ads, user agreement, exit dialog, account login, analytics and the
-// rank): no ad network, store or account service here. Every call is logged. Ads are shown and
-// rewarded, the agreement lets the game start and the exit dialog confirms, unless a test's own
+// rank): no ad network, store or account service here. Every call is logged, and the exit dialog
+// confirms. Ads are shown and rewarded, and the agreement lets the game start, unless a test's own
 // call (the members marked "stand-in only") says otherwise.
 using System.Collections.Generic;
 using UnityEngine;
