@@ -39,13 +39,17 @@ public class GameTests
     [Fact]
     public void NoCountsLeftGiveTipZeroOnBothGames()
     {
-        TestGame.Start(data => data.ZhuanPanCount = data.GuaKaCount = 0);
+        TestGame.Start(data => { data.ZhuanPanCount = data.GuaKaCount = 0; data.AiChou = true; });
         UIManager.Instance.ShowPanel<PanelZhuanPan_HD>();
+        TestGame.Wait(1);
+        Assert.False(TestGame.Active("UIPool/Tip"));
         TestGame.Click("btnZhuan");
         Assert.Equal("今日次数已用完，明天再来吧", TestGame.Text("UIPool/Tip/txtTip"));
         UIManager.Instance.HidePanel<PanelZhuanPan_HD>();
         TestGame.Wait(2);
         UIManager.Instance.ShowPanel<PanelGuaKa_HD>();
+        TestGame.Wait(1.5f);
+        Assert.False(TestGame.Active("UIPool/Tip"));
         TestGame.Click("btnGua");
         Assert.Equal("今日次数已用完，明天再来吧", TestGame.Text("UIPool/Tip/txtTip"));
         Assert.Null(UIManager.Instance.GetPanel<Panel_HD>());
@@ -110,6 +114,12 @@ public class GameTests
         Assert.NotNull(TestGame.Find(Card + "Grids/cell0/imgJiang").GetComponent<UnityEngine.UI.Image>().overrideSprite);
         TestGame.Click("btnWithdraw");
         Assert.NotNull(UIManager.Instance.GetPanel<PanelWithdraw_HD>());
+
+        UnityEngine.UI.Text reduice = TestGame.Find(Card + "txtReduice").GetComponent<UnityEngine.UI.Text>();
+        UIManager.Instance.HidePanel<PanelGuaKa_HD>();
+        TestGame.Data.GuaKaCount = 5;
+        TestGame.Wait(0.1f);
+        Assert.Equal("剩余次数:49", reduice.text);
     }
 
     [Fact]

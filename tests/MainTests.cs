@@ -68,6 +68,8 @@ public class MainTests
         Assert.True(TestGame.Active(Content + "Tree-yao"));
         TestGame.Wait(1);
         TestGame.Click("btnXianJin");
+        TestGame.Click("btnTask3");
+        Assert.Null(UIManager.Instance.GetPanel<Panel_HD>());
         TestGame.Click("btnCaiHD");
         Assert.Equal("正在进行中，请结束后再试", TestGame.Text("UIPool/Tip/txtTip"));
         Assert.Equal(5, TestGame.Data.caiShenCount);
@@ -138,6 +140,6 @@ public class MainTests
         }
         Assert.False(TestGame.Active("Normal/PanelMain/Panel/imgDi/btnChengYu"));
         Assert.True(TestGame.Active(Tasks + "taskWithdraw/btnTask1"));
-        Assert.True(TestGame.Active(Tasks + "taskSign/btnTask6"));
+        Assert.False(TestGame.Active(Tasks + "taskSign/btnTask6"));
     }
 }

@@ -35,7 +35,7 @@ public class PopupTests
     }
 
     [Fact]
-    public void AdNotReadyShowsTheToastAndCreditsNothing()
+    public void AdNotReadyOrClosedBeforeItsRewardCreditsNothing()
     {
         TestGame.Start(data => data.caiShenCount = 5);
         LyAds.SetAdReady(false);
@@ -43,6 +43,11 @@ public class PopupTests
         TestGame.Click("btnADKai");
         Assert.Equal(0, TestGame.Data.moneyQuan);
         Assert.Contains("Toast: 暂无视频广告，请稍后再试", TestGame.Log.ToString());
+        Assert.True(TestGame.Active(Grids + "caiShen_HD"));
+
+        LyAds.SetAdReady(true, false);
+        TestGame.Click("btnADKai");
+        Assert.Equal(0, TestGame.Data.moneyQuan);
         Assert.True(TestGame.Active(Grids + "caiShen_HD"));
     }
 
@@ -84,6 +89,10 @@ public class PopupTests
         TestGame.Click("btnBack");
         Assert.Contains("LyAds.closeAd express", TestGame.Log.ToString());
         Assert.EndsWith("LyAds.loadExpressAd express 833 266", TestGame.Log.ToString().Trim());
+
+        UnityEngine.Screen.height = 1998;
+        UIManager.Instance.ShowPanel<Panel_HD>().ChooseHDType(3);
+        Assert.Contains("LyAds.openExpressAd express 833 266 83 553", TestGame.Log.ToString());
     }
 
     [Fact]

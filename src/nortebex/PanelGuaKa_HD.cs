@@ -87,12 +87,13 @@ namespace nortebex
         }
         strDelay str;
         /// <summary>
-        /// Scratches only while auto-scratch is on, no Panel_HD is open and no scratch is running.
+        /// Scratches only while auto-scratch is on, no Panel_HD is open, no scratch is running and
+        /// a count is left.
         /// It reschedules every time, so the loop runs until cancelled.
         /// </summary>
         private void AIChou()
         {
-            if (hD_JsonData.AiChou && UIManager.Instance.GetPanel<Panel_HD>()==null && !isZhuaning)
+            if (hD_JsonData.AiChou && UIManager.Instance.GetPanel<Panel_HD>()==null && !isZhuaning && hD_JsonData.GuaKaCount > 0)
             {
                 __BtnGuaKa();
             }
@@ -235,6 +236,7 @@ namespace nortebex
         #endregion
         protected override void _RemoveAtAll()
         {
+            MainManager.Instance.UnregisterUpdate(__Update);
             // Cancels the pending auto-scratch call; only the latest handle is held.
             if (str!=null)
             {

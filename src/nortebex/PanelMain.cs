@@ -206,6 +206,11 @@ namespace nortebex
           else if (i == 3)
           {
                         ToolsManager.Instance.PlayAudio(0);
+            if (this.isYaoing)
+            {
+                PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>().TxtId(7);
+                return;
+            }
             this.ActiveHD();
           }
           else if (i == 4)
@@ -291,9 +296,7 @@ namespace nortebex
       if (this.__CanSign())
       {
                 this.TaskGrids.GetChild(6).GetChild(1).GetComponent<Text>().text = "每日签到(0/1)";
-        // Runs after the 990000 check and sets rows 5 and 6 active again on its own terms, so
-        // these two rows can reappear above the threshold.
-        this.btns[6].gameObject.SetActive(true);
+        this.btns[6].gameObject.SetActive(this.hD_JsonData.moneyQuan < 990000);
       }
       else
       {
@@ -309,7 +312,7 @@ namespace nortebex
       }
       else
       {
-        this.btns[5].gameObject.SetActive(true);
+        this.btns[5].gameObject.SetActive(this.hD_JsonData.moneyQuan < 990000);
       }
     }
 

@@ -87,7 +87,7 @@ namespace nortebex
             },
             (bool isReward) =>
             {
-                // Unlike Panel_HD, signing happens only when isReward is true.
+                // As in Panel_HD, signing happens only when isReward is true.
                 if (isReward)
                 {
                     Sign();

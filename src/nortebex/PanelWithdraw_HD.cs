@@ -201,10 +201,10 @@ namespace nortebex
                         {
                             welvabex.LyGames.showToast("提现超过总额");
                         }
-                        if (info.code == 0)
+                        else if (info.code == 0)
                         {
                             //成功          
-                            __ServerTakeBonus(index);
+                            __ServerTakeBonus(info.data.user_id);
                         }
                         else
                         {

@@ -107,7 +107,7 @@ namespace nortebex
         private void AIChou()
         {
             //中间两个弹窗不能点击转盘
-            if (hD_JsonData.AiChou == true && UIManager.Instance.GetPanel<Panel_HD>() == null && !isZhuaning)
+            if (hD_JsonData.AiChou == true && UIManager.Instance.GetPanel<Panel_HD>() == null && !isZhuaning && hD_JsonData.ZhuanPanCount > 0)
             {
                 __BtnZhuanClick();
             }

@@ -244,8 +244,8 @@ namespace nortebex
 
 
         /// <summary>
-        /// money is fixed when the button is pressed. Coins are granted from the close callback; a
-        /// failed open only shows a toast.
+        /// money is fixed when the button is pressed. Coins are granted from the close callback of a
+        /// rewarded ad; a failed open only shows a toast.
         /// </summary>
         private void __ADOpen(int money)
         {
@@ -260,7 +260,10 @@ namespace nortebex
 
             OnAdClosedCallback adClosedCallback = (isReward) =>
             {
-                __ADEnd(money);
+                if (isReward)
+                {
+                    __ADEnd(money);
+                }
             };
             // Same AdList slot as the rewarded ad in PanelSign_HD.
             LyAds.openAd(Singleton<Const>.Instance.AdList[2], resultCallback, adClosedCallback);
@@ -368,7 +371,7 @@ namespace nortebex
         {
             RectTransform rect = m_myTran.Find("AdPage").GetComponent<RectTransform>();
             Vector2 v = new Vector2(Screen.width, Screen.height);
-            if (Screen.height / Screen.width < 1.77f)
+            if ((float)Screen.height / Screen.width < 1.77f)
             {
                 percentWidth = (int)((rect.sizeDelta.x * (Screen.width / 1080f) / Screen.width) * 0.9f * 1000f);
                 percentHeight = (int)((rect.sizeDelta.y * (Screen.height / 2248f) / Screen.height) * 1000);

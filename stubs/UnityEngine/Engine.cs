@@ -57,6 +57,8 @@ namespace UnityEngine
             Time.frameCount = 0;
             Time.s_time = 0;
             Time.timeScale = 1;
+            Screen.width = 1080;
+            Screen.height = 2248;
             Input.__EndFrame();
             hasQuit = false;
         }
@@ -99,8 +101,9 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width => 1080;
-        public static int height => 2248;
+        /// <summary>1080 x 2248, also after each Reset; a test may set another device's size.</summary>
+        public static int width { get; set; } = 1080;
+        public static int height { get; set; } = 2248;
         public static ScreenOrientation orientation { get; set; }
         public static int sleepTimeout { get; set; }
     }

@@ -1,8 +1,9 @@
 // Stand-in for the withdrawal server's client (WeChatNetwork): no server here, so it keeps in memory
-// what each user has withdrawn. WeChatLogin answers with the user and that total; WeChatTakeBonus
-// adds the amount to it.
+// what each user has withdrawn. WeChatLogin answers with the user, under the server's own id, and
+// that total; WeChatTakeBonus adds the amount to it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace WeChatNetwork
@@ -24,14 +25,13 @@ namespace WeChatNetwork
     {
         public static WeChatSingleton Instance { get; } = new WeChatSingleton();
 
-        private readonly Dictionary<int, WeChatUser> m_users = new Dictionary<int, WeChatUser>();
+        private readonly Dictionary<string, WeChatUser> m_users = new Dictionary<string, WeChatUser>();// by openId
 
         public void WeChatLogin(string openId, Action<WeChatResult> callback)
         {
-            int userId = int.Parse(openId);
-            if (!m_users.TryGetValue(userId, out WeChatUser user))
+            if (!m_users.TryGetValue(openId, out WeChatUser user))
             {
-                user = m_users[userId] = new WeChatUser { user_id = userId };
+                user = m_users[openId] = new WeChatUser { user_id = m_users.Count + 1 };
             }
             callback(new WeChatResult { code = 0, msg = "ok", data = user });
         }
@@ -39,7 +39,8 @@ namespace WeChatNetwork
         /// <summary>amount is in hundredths of a yuan.</summary>
         public void WeChatTakeBonus(int userId, int amount, bool isWithdraw, Action<WeChatResult> callback)
         {
-            if (!m_users.TryGetValue(userId, out WeChatUser user))
+            WeChatUser user = m_users.Values.FirstOrDefault(u => u.user_id == userId);
+            if (user == null)
             {
                 callback(new WeChatResult { code = 1, msg = "no user" });
                 return;

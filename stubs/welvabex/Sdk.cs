@@ -88,11 +88,13 @@ namespace welvabex
     public static class LyAds
     {
         private static bool s_ready = true;
+        private static bool s_rewarded = true;
 
-        /// <summary>Stand-in only: whether an ad is ready to show.</summary>
-        public static void SetAdReady(bool ready)
+        /// <summary>Stand-in only: whether an ad is ready to show, and whether it is watched to its reward.</summary>
+        public static void SetAdReady(bool ready, bool rewarded = true)
         {
             s_ready = ready;
+            s_rewarded = rewarded;
         }
 
         public static void loadExpressAd(string key, int width, int height)
@@ -107,14 +109,14 @@ namespace welvabex
             resultCallback(s_ready);
         }
 
-        /// <summary>Shows the ad; when it is ready, reports it shown, then closed with its reward.</summary>
+        /// <summary>Shows the ad; when it is ready, reports it shown, then closed, with its reward unless the test said otherwise.</summary>
         public static void openAd(string adId, OpenAdResultCallback resultCallback = null, OnAdClosedCallback closedCallback = null)
         {
             Debug.Log("LyAds.openAd " + adId + (s_ready ? "" : ": not ready"));
             resultCallback?.Invoke(s_ready);
             if (s_ready)
             {
-                closedCallback?.Invoke(true);
+                closedCallback?.Invoke(s_rewarded);
             }
         }
 
