@@ -20,7 +20,7 @@ public class GameLoder : MonoBehaviour
     private int _currProgress;
     public Text txtLoad;
 
-    float delaty = 0.3f;
+    float delay = 0.3f;
     public GameObject LoadPanel;
     public RectTransform adTrans;
     public struct ResultObj

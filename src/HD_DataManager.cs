@@ -39,7 +39,7 @@ public class HD_DataManager
     /// <summary>
     /// 今天的日期
     /// </summary>
-    public string GegTaday()
+    public string GetToday()
     {
         return DateTime.Now.ToString("yyyy-MM-dd");
     }
@@ -49,7 +49,7 @@ public class HD_DataManager
     /// </summary>
     public bool JudgeTime(string date)
     {
-        return date == GegTaday();
+        return date == GetToday();
     }
 
     /// <summary>
@@ -59,7 +59,7 @@ public class HD_DataManager
     {
         if (type == 1)
         {
-            data.dayLoadDate = GegTaday();
+            data.dayLoadDate = GetToday();
         }
     }
 

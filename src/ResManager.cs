@@ -8,7 +8,7 @@ public class ResManager
     /// <summary>
     /// 刮卡奖品图片 0-4
     /// </summary>
-    public Sprite LoadJiangPinSprits(int index)
+    public Sprite LoadJiangPinSprites(int index)
     {
         return Resources.Load<Sprite>("JiangPin/" + index);
     }

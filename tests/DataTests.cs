@@ -11,7 +11,7 @@ public class DataTests
         manager.data.moneyQuan = 1234;
         manager.data.taskSld[3] = 2;
         manager.data.ZhuanPanHD[1] = true;
-        manager.data.lastSignDate = manager.GegTaday();
+        manager.data.lastSignDate = manager.GetToday();
         manager.SaveByJson();
 
         HD_JsonData read = new HD_DataManager().data;

@@ -70,7 +70,7 @@ public class StartTests
             data.tedayGetProp[0] = 3;
         });
         HD_JsonData saved = new HD_DataManager().data;
-        Assert.Equal(Singleton<HD_DataManager>.Instance.GegTaday(), saved.dayLoadDate);
+        Assert.Equal(Singleton<HD_DataManager>.Instance.GetToday(), saved.dayLoadDate);
         Assert.Equal(new[] { 3, 50, 30, 50, 50, 50, 700 }, new[] { saved.freeHD, saved.caiShenCount, saved.GetPhoneCount,
             saved.ZhuanPanCount, saved.ChengYuCount, saved.GuaKaCount, saved.moneyQuan });
         Assert.Equal(0, saved.taskSld[2] + saved.taskType[2] + saved.tedayGetProp[0]);

@@ -40,7 +40,7 @@ public static class TestGame
         New();
         if (save != null)
         {
-            HD_JsonData data = new HD_JsonData { dayLoadDate = Singleton<HD_DataManager>.Instance.GegTaday(), isNewPlayerHD = false,
+            HD_JsonData data = new HD_JsonData { dayLoadDate = Singleton<HD_DataManager>.Instance.GetToday(), isNewPlayerHD = false,
                 freeHD = 3, caiShenCount = 50, ZhuanPanCount = 50, GuaKaCount = 50 };
             save(data);
             Singleton<HD_DataManager>.Instance.data = data;

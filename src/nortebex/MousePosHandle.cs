@@ -81,7 +81,7 @@ namespace nortebex
                 // The UI check runs only on press, and m_isEnterUI then holds for the whole
                 // gesture until release, so a drag that starts over UI never picks a 3D object
                 // even after leaving the UI.
-                __EtnerUICheck();
+                __EnterUICheck();
                 if (!m_isEnterUI)
                 {
                     CheckGameObject();
@@ -135,7 +135,7 @@ namespace nortebex
         /// <summary>
         /// 点击拖拽位置是否是UI
         /// </summary>
-        void __EtnerUICheck()
+        void __EnterUICheck()
         {
             // On touch devices the first touch's fingerId must be passed, because the
             // parameterless overload checks only the mouse pointer.

@@ -136,7 +136,7 @@ namespace nortebex
                 // Draws without replacement. Removing one occurrence of the drawn value keeps the
                 // remaining ids correct even with duplicates.
                 int index = jiang_List[UnityEngine.Random.Range(0, jiang_List.Count)];
-                Grids.GetChild(i).GetChild(1).GetComponent<Image>().overrideSprite = Singleton<ResManager>.Instance.LoadJiangPinSprits(index);
+                Grids.GetChild(i).GetChild(1).GetComponent<Image>().overrideSprite = Singleton<ResManager>.Instance.LoadJiangPinSprites(index);
                 jiang_List.Remove(index);
 
                 // Child 0 is shown only on cells holding id 0.
@@ -192,11 +192,11 @@ namespace nortebex
         /// </summary>
         private void ActiveHD()
         {
-            int indexY = UnityEngine.Random.Range(1, 101);
+            int result = UnityEngine.Random.Range(1, 101);
 
             if (hD_JsonData.caiShenCount <= 0)
             {
-                if (indexY <= 35)
+                if (result <= 35)
                 {
                     UIManager.Instance.ShowPanel<Panel_HD>().ChooseHDType(1);
                 }
@@ -206,11 +206,11 @@ namespace nortebex
                 }
                 return;
             }
-            if (indexY <= 15)
+            if (result <= 15)
             {
                 UIManager.Instance.ShowPanel<Panel_HD>().ChooseHDType(1);
             }
-            else if (indexY > 15 && indexY <= 60)
+            else if (result > 15 && result <= 60)
             {
                 UIManager.Instance.ShowPanel<Panel_HD>().ChooseHDType(3);
             }

@@ -451,12 +451,12 @@ namespace nortebex
       this.tree_idle.SetActive(true);
       this.tree_yao.SetActive(false);
       // Range(1, 101) returns an integer from 1 to 100, so each threshold reads as a percentage.
-      int num = UnityEngine.Random.Range(1, 101);
+      int result = UnityEngine.Random.Range(1, 101);
       // With no caishen rewards left, type 2 is never rolled: 35% type 1, 65% type 3. Otherwise
       // 15% type 1, 45% type 3, 40% type 2.
       if (this.hD_JsonData.caiShenCount <= 0)
       {
-        if (num <= 35)
+        if (result <= 35)
         {
                     UIManager.Instance.ShowPanel<Panel_HD>(panelLevel.Normal).ChooseHDType(1, 1, -1);
         }
@@ -465,11 +465,11 @@ namespace nortebex
                     UIManager.Instance.ShowPanel<Panel_HD>(panelLevel.Normal).ChooseHDType(3, 1, -1);
         }
       }
-      else if (num <= 15)
+      else if (result <= 15)
       {
         UIManager.Instance.ShowPanel<Panel_HD>(panelLevel.Normal).ChooseHDType(1, 1, -1);
       }
-      else if (num > 15 && num <= 60)
+      else if (result > 15 && result <= 60)
       {
         UIManager.Instance.ShowPanel<Panel_HD>(panelLevel.Normal).ChooseHDType(3, 1, -1);
       }

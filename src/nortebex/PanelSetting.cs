@@ -108,14 +108,14 @@ namespace nortebex
         /// <summary>
         /// 音效
         /// </summary>
-        /// <param name="bo"></param>
-        private void __Tog1Change1(bool bo)
+        /// <param name="isOn"></param>
+        private void __TogYinXiaoChange(bool isOn)
         {
             ToolsManager.Instance.PlayAudio(3);
             // Persists the effect sound switch under the same key and string format as
             // BtnYinXiaoClick.
-            PlayerPrefs.SetString("FMouseSwitch", bo ? "true" : "false");
-            if (bo == false) {
+            PlayerPrefs.SetString("FMouseSwitch", isOn ? "true" : "false");
+            if (isOn == false) {
                 ToolsManager.Instance.SwitchAudio(false);
             }
         }
@@ -123,14 +123,14 @@ namespace nortebex
         /// <summary>
         /// 音乐
         /// </summary>
-        /// <param name="bo"></param>
-        private void __Tog1Change2(bool bo)
+        /// <param name="isOn"></param>
+        private void __TogYinYueChange(bool isOn)
         {
             ToolsManager.Instance.PlayAudio(3);
-            PlayerPrefs.SetString("BGSoundSwitch", bo ? "true" : "false");
+            PlayerPrefs.SetString("BGSoundSwitch", isOn ? "true" : "false");
             // Music restarts even when turning it off, then is switched off immediately after.
             ToolsManager.Instance.PlayBgAudio(0);
-            if (bo == false)
+            if (isOn == false)
             {
                 ToolsManager.Instance.SwitchBgAudio(false);
             }

@@ -78,9 +78,9 @@ namespace nortebex
         private void __SignAD()
         {
             ToolsManager.Instance.PlayAudio(0);
-            LyAds.openAd(Singleton<Const>.Instance.AdList[2], (bool isSucces) =>
+            LyAds.openAd(Singleton<Const>.Instance.AdList[2], (bool isSuccess) =>
             {
-                if (!isSucces)
+                if (!isSuccess)
                 {
                     LyGames.showToast("暂无视频广告，请稍后再试");
                 }
@@ -102,7 +102,7 @@ namespace nortebex
             if (__CanSign())
             {
                 Singleton<HD_DataManager>.Instance.AddWithdrawReq(1);
-                hD_JsonData.lastSignDate = Singleton<HD_DataManager>.Instance.GegTaday();
+                hD_JsonData.lastSignDate = Singleton<HD_DataManager>.Instance.GetToday();
                 hD_JsonData.signCount++;
 
                 Singleton<HD_DataManager>.Instance.SaveByJson();

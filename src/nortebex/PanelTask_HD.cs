@@ -88,9 +88,9 @@ namespace nortebex
 
                     int index = i;
                     /*广告打开回调*/
-                    welvabex.OpenAdResultCallback openAdResultCallback = delegate (bool isSucces)
+                    welvabex.OpenAdResultCallback openAdResultCallback = delegate (bool isSuccess)
                     {
-                        if (!isSucces)
+                        if (!isSuccess)
                         {
                             welvabex.LyGames.showToast("暂无视频广告，请稍后再试");
                         }

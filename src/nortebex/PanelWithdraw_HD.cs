@@ -187,9 +187,9 @@ namespace nortebex
             }
         }
 
-        private void __UsedOpenId2Server(int index)
+        private void __UsedOpenId2Server(int openId)
         {
-            WeChatNetwork.WeChatSingleton.Instance.WeChatLogin(index.ToString()
+            WeChatNetwork.WeChatSingleton.Instance.WeChatLogin(openId.ToString()
                 , (info =>
                 {
 
@@ -227,11 +227,11 @@ namespace nortebex
 
 
             Debug.Log("开始提现");
-            WeChatNetwork.WeChatSingleton.Instance.WeChatTakeBonus(userId, amount, true, (async =>
+            WeChatNetwork.WeChatSingleton.Instance.WeChatTakeBonus(userId, amount, true, (info =>
             {
-                Debug.Log("服务器登录返回：" + async.code + "  Msg:" + async.msg);
+                Debug.Log("服务器登录返回：" + info.code + "  Msg:" + info.msg);
 
-                if (async.code == 0)
+                if (info.code == 0)
                 {
                     welvabex.LyGames.showToast("提现成功");
                     hD_JsonData.isWithdraw3 = true;

@@ -250,9 +250,9 @@ namespace nortebex
         private void __ADOpen(int money)
         {
             ToolsManager.Instance.PlayAudio(0);
-            OpenAdResultCallback resultCallback = (isSucces) =>
+            OpenAdResultCallback resultCallback = (isSuccess) =>
             {
-                if (!isSucces)
+                if (!isSuccess)
                 {
                     LyGames.showToast("暂无视频广告，请稍后再试");
                 }
@@ -285,7 +285,7 @@ namespace nortebex
             switch (callBackHD)
             {
                 case 1:  //签到
-                hD_JsonData.lastSignDate = Singleton<HD_DataManager>.Instance.GegTaday();
+                hD_JsonData.lastSignDate = Singleton<HD_DataManager>.Instance.GetToday();
                     Singleton<HD_DataManager>.Instance.SaveByJson();
                     break;
                 case 2:
@@ -389,8 +389,8 @@ namespace nortebex
 
         private void __OpenExpressAd()
         {
-            OpenAdResultCallback resultCallback = (isSucces) => {
-                if (!isSucces)
+            OpenAdResultCallback resultCallback = (isSuccess) => {
+                if (!isSuccess)
                 {
                     Debug.Log("加载广告失败");
                     return;

@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace welvabex
 {
-    public delegate void OpenAdResultCallback(bool isSucces);
+    public delegate void OpenAdResultCallback(bool isSuccess);
     public delegate void OnAdClosedCallback(bool isReward);
     public delegate void OnLoginSuccessListener(LoginInfo data);
     public delegate void OnLoginFailListener(string data);
