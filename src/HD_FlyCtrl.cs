@@ -24,7 +24,7 @@ public class HD_FlyCtrl : MonoBehaviour {
 		for(int i=0;i<transform.childCount;i++)
 		{
 			// Cached so Fly can restore the children after a previous use moved and shrank them.
-			vector3s.Add(transform.GetChild(i).transform.localPosition);
+			vector3s.Add(transform.GetChild(i).localPosition);
 		}
 	}
 
@@ -44,9 +44,9 @@ public class HD_FlyCtrl : MonoBehaviour {
 
 		for(int i=0;i<transform.childCount;i++)
 		{
-			transform.GetChild(i).transform.localScale=Vector3.one;
+			transform.GetChild(i).localScale=Vector3.one;
 
-			transform.GetChild(i).transform.localPosition=vector3s[i];
+			transform.GetChild(i).localPosition=vector3s[i];
 		}
 
 		posEnd=pos2;

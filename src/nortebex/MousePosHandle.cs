@@ -166,7 +166,7 @@ namespace nortebex
                     startPos = Input.mousePosition;
                 }
                 dragGameObject = raycastHit.collider.gameObject.transform;
-                targetScreenPoint = Camera.main.WorldToScreenPoint(dragGameObject.transform.position); 
+                targetScreenPoint = Camera.main.WorldToScreenPoint(dragGameObject.position); 
 
                 return true;
             }

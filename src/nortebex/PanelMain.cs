@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using PathologicalGames;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -109,17 +108,17 @@ namespace nortebex
     protected override void _AddEvent()
     {
       base._AddEvent();
-      this.btnGuanYu.onClick.AddListener(new UnityAction(this.__BtnGuanYuClick));
-      this.btnGuiZe.onClick.AddListener(new UnityAction(this.__BtnGuiZeClick));
-      this.btnCloseGui.onClick.AddListener(new UnityAction(this.__BtnCloseGuiClick));
-      this.btnWithdraw.onClick.AddListener(new UnityAction(this.__BtnWithdrawClick));
-      this.btnGetPhone.onClick.AddListener(new UnityAction(this.__BtnGetPhoneClick));
-      this.btnPhone.onClick.AddListener(new UnityAction(this.__BtnGetPhoneClick));
-      this.btnYao.onClick.AddListener(new UnityAction(this.__BtnYaoHD));
-      this.btnZhuanPan.onClick.AddListener(new UnityAction(this.__BtnZhuanPanClick));
-      this.btnXianJin.onClick.AddListener(new UnityAction(this.__BtnYaoHD));
-      this.btnChengYu.onClick.AddListener(new UnityAction(this.__BtnChengYuClick));
-      this.btnZhuanQian.onClick.AddListener(new UnityAction(this.__BtnZhuanQianClick));
+      this.btnGuanYu.onClick.AddListener(this.__BtnGuanYuClick);
+      this.btnGuiZe.onClick.AddListener(this.__BtnGuiZeClick);
+      this.btnCloseGui.onClick.AddListener(this.__BtnCloseGuiClick);
+      this.btnWithdraw.onClick.AddListener(this.__BtnWithdrawClick);
+      this.btnGetPhone.onClick.AddListener(this.__BtnGetPhoneClick);
+      this.btnPhone.onClick.AddListener(this.__BtnGetPhoneClick);
+      this.btnYao.onClick.AddListener(this.__BtnYaoHD);
+      this.btnZhuanPan.onClick.AddListener(this.__BtnZhuanPanClick);
+      this.btnXianJin.onClick.AddListener(this.__BtnYaoHD);
+      this.btnChengYu.onClick.AddListener(this.__BtnChengYuClick);
+      this.btnZhuanQian.onClick.AddListener(this.__BtnZhuanQianClick);
       for (int i = 0; i < this.TaskGrids.childCount; i++)
       {
         // Each task row is expected to keep its button as child index 3; the lambda captures this

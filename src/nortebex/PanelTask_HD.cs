@@ -120,8 +120,7 @@ namespace nortebex
 
         private void __UpdateInfo()
         {
-            int count = Time.frameCount;
-            if (count % 60 == 0)
+            if (Time.frameCount % 60 == 0)
             {
                 __UpdateTaskInfo();
             }
@@ -132,7 +131,7 @@ namespace nortebex
             bool isLingQu = false;
             for (int i = 0; i < items.Count; i++)
             {
-                float process = (float)hD_JsonData.taskSld[i] / (float)Singleton<HD_DataManager>.Instance.taskArray[i];
+                float process = (float)hD_JsonData.taskSld[i] / Singleton<HD_DataManager>.Instance.taskArray[i];
                 items[i].transform.GetChild(1).GetChild(0).GetComponent<Image>().fillAmount = process;
                 items[i].transform.GetChild(1).GetChild(1).GetComponent<Text>().text = (int)(process * 100) + "%";
                 switch (hD_JsonData.taskType[i])

@@ -74,7 +74,7 @@ namespace nortebex
         {
             imgChoose.position = btnTXs[currentIndex].transform.position;
             txtMoneyQuan.text = hD_JsonData.moneyQuan + "";
-            txtMoney.text = ((double)(Math.Truncate((double)((float)hD_JsonData.moneyQuan / 10000f * 100f)) / 100f)) + "";
+            txtMoney.text = (Math.Truncate(hD_JsonData.moneyQuan / 10000f * 100f) / 100f) + "";
 
             if (hD_JsonData.isWithdraw3 && currentIndex == 0)
             {

@@ -97,8 +97,7 @@ namespace nortebex
 
         private void __Update()
         {
-            int count = Time.frameCount;
-            if (count % 30 == 0)
+            if (Time.frameCount % 30 == 0)
             {
                 txtGold.text = hD_JsonData.moneyQuan + "";
             }

@@ -336,7 +336,7 @@ namespace nortebex
 
             if (!isOpen && hd_Type >= 1 && hd_Type <= 3)
             {
-                Singleton<Const>.Instance.chaping_count = Singleton<Const>.Instance.chaping_count + 1;
+                Singleton<Const>.Instance.chaping_count++;
                 if (Singleton<Const>.Instance.chaping_count % 2 == 0)
                 {
                     Debug.Log("打开原生");
