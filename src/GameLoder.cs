@@ -61,8 +61,7 @@ public class GameLoder : MonoBehaviour
         // vSync must be off for targetFrameRate to take effect.
         QualitySettings.vSyncCount = 0;
         Application.targetFrameRate = 60;
-        // -1 is SleepTimeout.NeverSleep.
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         //排行榜初始化数据
         InitRank();
         StartCoroutine("UpdateRankInfoDelay");

@@ -108,6 +108,11 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
     public static class QualitySettings
     {
         public static int vSyncCount { get; set; }
